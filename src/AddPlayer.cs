@@ -172,3 +172,11 @@ public class FrameManager
         return s;
     }
 }
+
+public enum FrameState
+{
+    None,
+    Normal,
+    Spare,
+    Strike
+}

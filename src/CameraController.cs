@@ -124,3 +124,8 @@ public class CameraController : MonoBehaviour {
 		}
 	}// End Init
 }//End Class
+
+public enum CameraMovementType {
+	elliptical,
+	targetbased
+}

@@ -318,3 +318,9 @@ public class CleanerController : MonoBehaviour {
 		}
 	}//End OnCollisionEnter
 }//End Class
+
+public enum eCleanerType {
+	CleanOnly,
+	CleanAndReset,
+	PickAndClean
+}

@@ -102,9 +102,10 @@ public class EventManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Writes return string.Empty; a missing key also reads as string.Empty.
+	/// Writes, the default when isFromDevice is left out, return string.Empty; a missing key also
+	/// reads as string.Empty.
 	/// </summary>
-	public	string	DataStorage(string key,string data,bool	isFromDevice)
+	public	string	DataStorage(string key,string data,bool	isFromDevice	=	false)
 	{
 		if(isFromDevice)
 		{

@@ -686,6 +686,8 @@ public class GameManager : MonoBehaviour
 					}
 				}
 				currentPlayer = addPlayer[index];
+				if (!currentPlayer.IsAllFramesDone())
+					subScreenManager.LoadScreen("NextPlayerScreen");
 				break;
 		}
 	}
@@ -849,6 +851,8 @@ public class GameManager : MonoBehaviour
 	}
 	public void UpdateReflection(bool status)
 	{
+		mRef.enabled = status;
+		EventManager.instance.DataStorage("Reflection", status ? 1 : 0, false);
 	}
 }
 [Serializable]

@@ -272,7 +272,7 @@ public class GameOverGUIItemsManager : GUIItemsManager
                 {
                     newHighScore[0].gameObject.SetActive(true);
                 }
-                else if (score1 > int.Parse(EventManager.instance.DataStorage("User1Score", string.Empty, true)))
+                else if (EventManager.instance.DataStorage("User1Score", string.Empty, true) != string.Empty && score1 > int.Parse(EventManager.instance.DataStorage("User1Score", string.Empty, true)))
                 {
                     newHighScore[0].gameObject.SetActive(true);
                 }

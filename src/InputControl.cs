@@ -158,6 +158,7 @@ public class InputControl : MonoBehaviour
                 gamePlayBall.collider.enabled = true;
                 gamePlayBall.rigidbody.isKinematic = false;
                 gamePlayBall.rigidbody.useGravity = true;
+                SoundManager.instatnce.BallRollSound();
                 GameManager.instance.screenManager.LoadScreen("EmptyScreen");
                 break;
             case InputState.CleanerProcess:
@@ -738,4 +739,18 @@ public class InputControl : MonoBehaviour
     bool checkInGutter = false;
 
     BallController ballController;
+}
+
+public enum InputState
+{
+    Idle,
+    SelectBall,
+    SetRequiredPosition,
+    Hold,
+    Throw,
+    CamFollow,
+    AfterTHrowCamFollow,
+    CleanerProcess,
+    resetCameraForControl,
+    BonusBall
 }

@@ -10,6 +10,7 @@ public class SinglePlayerGUIItemsManager : GUIItemsManager
 	
 	void Awake()
 	{
+		GameManager.instance.UIballMovement.moveBallUp();
 	}
 	// Use this for initialization
 	void Start () {

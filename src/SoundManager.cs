@@ -214,7 +214,10 @@ public class SoundManager : MonoBehaviour {
 
     public void CleanerSound()
     {
-
+        if (cleanerSoundController.isPlaying)
+            return;
+        cleanerSoundController.clip = cleanerSound;
+        cleanerSoundController.Play();
     }
 
     public void UpdateVolume(bool updateInDevice)

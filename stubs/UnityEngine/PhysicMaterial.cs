@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine: PhysicMaterial (only bounciness is used by the stand-in physics).
+namespace UnityEngine
+{
+	public class PhysicMaterial : Object
+	{
+		public float bounciness;
+		public float dynamicFriction = 0.6f;
+		public float staticFriction = 0.6f;
+
+		public PhysicMaterial() { }
+		public PhysicMaterial(string name) { this.name = name; }
+	}
+}
