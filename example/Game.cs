@@ -15,8 +15,10 @@ namespace Example
 		static readonly string[] ManagerLabels = { "screen", "sub", "subsub" };
 		const int Settle = 15;                    // frames after a click or key: a screen's exit and the next load
 
-		readonly Dictionary<GUIItemsManager, string> screenNames = new Dictionary<GUIItemsManager, string>();
+		// Keyed by reference: a destroyed screen compares equal to null.
+		readonly Dictionary<GUIItemsManager, string> screenNames = new Dictionary<GUIItemsManager, string>(ReferenceEqualityComparer.Instance);
 		readonly List<string> seen = new List<string>();
+		string mirror = null;
 
 		/// <summary>Starts the game as Unity does: scene 0 loads, and its LoadingScreen loads scene 1.</summary>
 		public static Game Boot(string prefsFile = null, int seed = 0)
@@ -53,11 +55,12 @@ namespace Example
 						break;
 					case "drag":
 						string[] parts = arg.Split(' ');
+						if (parts.Length < 3) { notes.Add("drag ITEM|ball DX DY"); break; }
 						string target = string.Join(" ", parts, 0, parts.Length - 2);
 						Vector2 move = new Vector2(Number(parts[parts.Length - 2]), Number(parts[parts.Length - 1]));
-						Vector2? from = target == "ball" ? BallOnScreen() : (Shown(target) != null ? Centre(Shown(target)) : (Vector2?)null);
-						if (from == null) { notes.Add("nothing shown named " + target); break; }
-						Gesture(from.Value, move, 6, 10);
+						GameObject dragged = target == "ball" ? null : Shown(target);
+						if (target != "ball" && dragged == null) { notes.Add("nothing shown named " + target); break; }
+						Gesture(dragged == null ? BallOnScreen() : Centre(dragged), move, 6, 10);
 						break;
 					case "key":
 						if (arg != "escape") { notes.Add("only the escape key is known"); break; }
@@ -74,6 +77,10 @@ namespace Example
 					case "load":
 						ScreenManager holder = Holder(arg);
 						if (holder == null) { notes.Add("no screen manager holds " + arg); break; }
+						// A pop-up with buttons takes the input from the screen beneath, as the game's own
+						// openers do (the quit confirmation's No gives it back).
+						if (holder == Managers()[1] && Prefab(holder, arg).GetComponentsInChildren<GUIItemButton>(true).Length > 0)
+							Managers()[0].DisableInput();
 						holder.LoadScreen(arg);
 						Step(Settle);
 						break;
@@ -147,6 +154,9 @@ namespace Example
 		{
 			ScreenManager[] managers = Managers();
 			if (managers == null) return;
+			if (screenNames.Count > 100)
+				foreach (GUIItemsManager gone in new List<GUIItemsManager>(screenNames.Keys))
+					if (gone == null) screenNames.Remove(gone);
 			foreach (ScreenManager m in managers)
 			{
 				GUIItemsManager current = m != null ? m.mcurGUIItemsManager : null;
@@ -178,10 +188,12 @@ namespace Example
 		{
 			ScreenManager[] managers = Managers();
 			if (managers == null) return null;
-			foreach (ScreenManager m in managers)
-				foreach (GameObject prefab in m._screens)
-					if (prefab.name == screen) return m;
-			return null;
+			return Array.Find(managers, m => Prefab(m, screen) != null);
+		}
+
+		static GameObject Prefab(ScreenManager holder, string screen)
+		{
+			return Array.Find(holder._screens, prefab => prefab.name == screen);
 		}
 
 		/// <summary>The active item of that name on a current screen, top screen manager first.</summary>
@@ -249,6 +261,12 @@ namespace Example
 					: call.Kind + " \"" + call.Text + "\"");
 			Line(sb, "gui", gui);
 			Line(sb, "seen", seen);
+			if (GameManager.instance != null && GameManager.instance.mRef != null)
+			{
+				string now = GameManager.instance.mRef.enabled ? "on" : "off";
+				if (now != mirror) sb.AppendLine("mirror: " + now);
+				mirror = now;
+			}
 			var log = Host.Log.FindAll(l => !l.StartsWith("ERROR: "));
 			Line(sb, "log", log, " | ");
 			Line(sb, "errors", Host.Errors, " | ");
@@ -270,7 +288,8 @@ namespace Example
 			return sb.ToString().TrimEnd('\n', '\r');
 		}
 
-		/// <summary>"Name [buttons] texts": buttons a player can press now, non-empty texts, slider values.</summary>
+		/// <summary>"Name [buttons] {images} texts": buttons a player can press now, images shown,
+		/// non-empty texts, slider values.</summary>
 		string Describe(int manager, GUIItemsManager screen)
 		{
 			if (screen == null) return "-";
@@ -280,6 +299,10 @@ namespace Example
 			foreach (GUIItemButton b in screen.GetComponentsInChildren<GUIItemButton>())
 				if (b.enabled) buttons.Add(b.gameObject.name);
 			sb.Append(" [" + string.Join(", ", buttons) + "]");
+			var images = new List<string>();
+			foreach (GUIItemImage image in screen.GetComponentsInChildren<GUIItemImage>())
+				images.Add(image.gameObject.name);
+			if (images.Count > 0) sb.Append(" {" + string.Join(", ", images) + "}");
 			foreach (GUIText text in screen.GetComponentsInChildren<GUIText>())
 				if (!string.IsNullOrEmpty(text.text)) sb.Append(" " + text.gameObject.name + "=\"" + text.text + "\"");
 			foreach (HorozontalSlider slider in screen.GetComponentsInChildren<HorozontalSlider>())
@@ -289,7 +312,7 @@ namespace Example
 
 		static void Line(StringBuilder sb, string label, List<string> items, string separator = ", ")
 		{
-			if (items.Count > 0) sb.AppendLine(label + ": " + string.Join(separator, items));
+			if (items.Count > 0) sb.AppendLine(label + ": " + string.Join(separator, items.ConvertAll(item => item.Trim())));
 		}
 	}
 }

@@ -48,7 +48,7 @@ namespace Example
 			cam.AddComponent<CameraController>();
 
 			// The lane: the ball at its start, ten pins in a triangle between z 10 and 11, the drag plane.
-			GameObject ball = Body("Ball", "ball", BallLayer, BallStart, new Vector3(0.22f, 0.22f, 0.22f), false);
+			GameObject ball = Body("Ball", "ball", BallLayer, BallStart, new Vector3(0.22f, 0.22f, 0.22f), true);
 			ball.AddComponent<BallController>();
 			ball.collider.sharedMaterial = new PhysicMaterial("BallMaterial");
 			var pins = new List<PinManager>();

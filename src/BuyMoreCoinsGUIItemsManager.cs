@@ -168,7 +168,7 @@ public class BuyMoreCoinsGUIItemsManager : GUIItemsManager
         }
         if(ballSelectionScreen!=null)
         {
-            ballSelectionScreen.GetComponent<BallSelctionGUIItemManager>().UpdateUICurrency();
+            ballSelectionScreen.SendMessage("UpdateUICurrency");
             if (receivedStatus == "true")
             {
                 State = eGUI_ITEMS_MANAGER_STATE.Exiting;

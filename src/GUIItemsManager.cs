@@ -28,7 +28,8 @@ public class GUIItemsManager : MonoBehaviour
 	private	GUIItemButton		mPressedButton;
 	private	int					mExitCount;
 	// The back key goes to one screen a frame, even when that screen gives input back to another.
-	private	static	int			mBackKeyFrame	=	-1;
+	private	static	GUIItemsManager	mBackKeyScreen	=	null;
+	private	static	int				mBackKeyFrame	=	-1;
 
 	public eGUI_ITEMS_MANAGER_STATE State
 	{
@@ -123,8 +124,9 @@ public class GUIItemsManager : MonoBehaviour
 	/// </summary>
 	public void checkUserButtonInput()
 	{
-		if (Input.GetKeyDown(KeyCode.Escape) && mBackKeyFrame != Time.frameCount && ScreenManager.TopScreen() == this)
+		if (Input.GetKeyDown(KeyCode.Escape) && (mBackKeyFrame != Time.frameCount || mBackKeyScreen == null) && ScreenManager.TopScreen() == this)
 		{
+			mBackKeyScreen = this;
 			mBackKeyFrame = Time.frameCount;
 			OnBackButton(name);
 		}

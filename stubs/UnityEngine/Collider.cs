@@ -8,7 +8,7 @@ namespace UnityEngine
 		public bool isTrigger;
 
 		static int s_NextId;
-		internal readonly int physicsId = ++s_NextId;
+		internal readonly int physicsId = System.Threading.Interlocked.Increment(ref s_NextId);
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 

@@ -92,6 +92,7 @@ namespace UnityEngine
 		/// <summary>One physics step; Host.Frame calls it once per frame.</summary>
 		internal static void Step(float dt)
 		{
+			if (dt <= 0f) return;   // paused (timeScale 0)
 			List<Collider> colliders = LiveColliders();
 			var bodies = new List<Rigidbody>();
 			foreach (GameObject go in Host.SceneObjects)
