@@ -235,8 +235,9 @@ public class GameOverGUIItemsManager : GUIItemsManager
 
                 if (GameManager.instance.Game.gameSubType == GameSubType.OnDevice)
                 {
-                    EventManager.instance.updateScoreForWinner(GameManager.instance.Players[0].playerName,
-                                                               GameManager.instance.Players[1].playerName, score1, score2);
+                    int winner = (score2 > score1) ? 1 : 0;
+                    EventManager.instance.updateScoreForWinner(GameManager.instance.Players[winner].playerName,
+                                                               GameManager.instance.Players[1 - winner].playerName, Mathf.Max(score1, score2), Mathf.Min(score1, score2));
                 }
                 else
                 {

@@ -19,6 +19,8 @@ public abstract class GameTest : IDisposable
 	protected Game game;
 	readonly List<string> faults = new List<string>();
 	readonly Dictionary<string, List<string>> records = new Dictionary<string, List<string>>();
+	readonly List<string> tempFiles = new List<string>();
+	static readonly string[] Recorded = { "seen", "log", "played", "platform", "sent" };
 
 	protected GameTest() { Boot(); }
 
@@ -30,6 +32,7 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
+		tempFiles.ForEach(System.IO.File.Delete);
 		Assert.True(faults.Count == 0, string.Join("\n", faults));
 		Assert.Empty(Host.Errors);
 	}
@@ -49,8 +52,8 @@ public abstract class GameTest : IDisposable
 				if (line.StartsWith("! ") && line != "! saved") faults.Add(command + " -> " + line);
 				if (line.StartsWith("errors: ")) faults.Add(command + " -> " + line);
 				int colon = line.IndexOf(": ");
-				if (colon < 0) continue;
-				string label = line.Substring(0, colon);
+				string label = colon < 0 ? null : line.Substring(0, colon);
+				if (!Recorded.Contains(label)) continue;
 				if (!records.ContainsKey(label)) records[label] = new List<string>();
 				records[label].AddRange(line.Substring(colon + 2).Split(label == "log" ? " | " : ", ").Select(s => s.Trim()));
 			}
@@ -101,7 +104,7 @@ public abstract class GameTest : IDisposable
 	{
 		WaitFor(() => ReadyToThrow() || Screen() == "BonusBallScreen", "the ball on the line");
 		if (Screen() == "BonusBallScreen") { Run("click NoThanksButton"); WaitFor(ReadyToThrow, "the ball after the bonus offer"); }
-		Run("drag ball " + dx + " 120");
+		Run("drag ball " + dx + " 120", "wait 3");        // the roll, then 1.5 s for the pins to settle
 		WaitFor(() => Screen().Contains("ScoreCardScreen"), "the score card");
 	}
 
@@ -115,5 +118,49 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
-	protected static int[] Repeat(int dx, int times) => Enumerable.Repeat(dx, times).ToArray();
+	protected static int[] Repeat(int value, int times) => Enumerable.Repeat(value, times).ToArray();
+
+	/// <summary>Pins upright on their spots.</summary>
+	protected static int Standing() => Gm.pinManager.Count(p =>
+		Vector3.Distance(p.pin.transform.position, p.defaultPostion) < 0.01f && Vector3.Angle(p.pin.transform.up, Vector3.up) < 1f);
+
+	/// <summary>New players for a game of that kind, and the game started (GameManager takes the first).</summary>
+	protected static List<AddPlayer> NewGame(GameSubType kind, params string[] names)
+	{
+		Gm.Game.gameType = names.Length > 1 ? GameType.MultiPlayer : GameType.SinglePlayer;
+		Gm.Game.gameSubType = kind;
+		Gm.Players.Clear();
+		foreach (string name in names)
+		{
+			AddPlayer player = new AddPlayer();
+			player.init();
+			player.playerName = name;
+			Gm.Players.Add(player);
+		}
+		EventManager.instance.GameStartTrigger();
+		return Gm.Players;
+	}
+
+	/// <summary>Scores balls as InputControl does after each throw: a frame record when the list is
+	/// short, the pins, the shot number, then UpdateScore's display pass and its reset pass.</summary>
+	protected static void Score(AddPlayer player, params int[] balls)
+	{
+		foreach (int pins in balls)
+		{
+			if (player.frames.Count < player.frame)
+				player.frames.Add(new FrameManager { state = FrameState.None });
+			player.frames[player.frame - 1].shotScore.Add(pins);
+			player.shotNumber += 1;
+			Gm.UpdateScore(player, false);
+			Gm.UpdateScore(player, true);
+		}
+	}
+
+	/// <summary>A prefs file of this test's own, deleted when it ends.</summary>
+	protected string TempPrefs()
+	{
+		string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "bowling-" + Guid.NewGuid().ToString("N") + ".prefs");
+		tempFiles.Add(file);
+		return file;
+	}
 }

@@ -5,15 +5,10 @@ namespace UnityEngine
 	{
 		[SerializeField] float m_FieldOfView = 60f;
 		[SerializeField] float m_NearClipPlane = 0.3f;
-		[SerializeField] float m_FarClipPlane = 1000f;
 
 		/// <summary>Vertical field of view in degrees.</summary>
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
 		public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
-		public float pixelWidth { get { return Screen.width; } }
-		public float pixelHeight { get { return Screen.height; } }
 
 		/// <summary>The first enabled camera on an active object tagged "MainCamera", else null.</summary>
 		public static Camera main

@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		[SerializeField] bool m_Enabled = true;
 		[SerializeField] PhysicMaterial m_SharedMaterial;
-		public bool isTrigger;
 
 		static int s_NextId;
 		internal readonly int physicsId = System.Threading.Interlocked.Increment(ref s_NextId);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Object (names, destroyed-equals-null, Destroy, Instantiate, FindObjectsOfType).
+// Stand-in for the Unity engine: UnityEngine.Object (names, destroyed-equals-null, Destroy, Instantiate).
 using System;
 using System.Collections.Generic;
 
@@ -84,45 +84,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Host.Instantiate(original, true, position, rotation);
-		}
-
-		/// <summary>Live (non-asset) GameObjects and components on objects active in the hierarchy.</summary>
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> found = new List<Object>();
-			foreach (GameObject go in Host.s_gameObjects.ToArray())
-			{
-				if (go.m_destroyed || go.m_isAsset || !go.activeInHierarchy)
-					continue;
-				if (type.IsInstanceOfType(go))
-					found.Add(go);
-				foreach (Component c in go.m_components)
-				{
-					if (!c.m_destroyed && type.IsInstanceOfType(c))
-						found.Add(c);
-				}
-			}
-			return found.ToArray();
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			Object[] all = FindObjectsOfType(typeof(T));
-			T[] result = new T[all.Length];
-			for (int i = 0; i < all.Length; i++)
-				result[i] = (T)all[i];
-			return result;
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
 		}
 	}
 }

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Not a physics engine. Each step every non-kinematic Rigidbody on an active object moves by
-	/// velocity * dt (drag damps it if set; no gravity, no friction), swept in small sub-steps so it
+	/// velocity * dt (no gravity, no friction), swept in small sub-steps so it
 	/// never passes through a collider.
 	/// Contact rule: two enabled box colliders are in contact while they overlap (touching faces do not
 	/// count). A contact needs a non-kinematic body on at least one side; when it starts,
@@ -25,7 +25,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		const float SubStep = 0.02f;      // longest sub-step of a sweep, in units
 		const float Skin = 1e-4f;         // overlap shallower than this is only touching
@@ -105,7 +104,6 @@ namespace UnityEngine
 			foreach (Rigidbody rb in bodies)
 			{
 				if (rb == null || rb.isKinematic || !rb.gameObject.activeInHierarchy) continue;
-				if (rb.drag > 0f) rb.velocity = rb.velocity * Mathf.Clamp01(1f - rb.drag * dt);
 				if (rb.velocity.sqrMagnitude == 0f) continue;
 				Move(rb, rb.velocity * dt, colliders);
 			}

@@ -41,10 +41,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? string.Empty; }
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
-
 		/// <summary>Writes the store to Host.PrefsFile, if one is set.</summary>
 		public static void Save()
 		{
