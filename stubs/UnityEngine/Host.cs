@@ -221,7 +221,7 @@ namespace UnityEngine
 
 				foreach (Coroutine c in s_coroutines.ToArray())
 				{
-					if (c.m_done || c.m_endOfFrame || c.m_waitOn != null)
+					if (c.m_done || c.m_endOfFrame)
 						continue;
 					if (!CanRun(c))
 						Stop(c);
@@ -612,10 +612,7 @@ namespace UnityEngine
 			}
 			try
 			{
-				object result = m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
-				IEnumerator routine = result as IEnumerator;
-				if (routine != null)
-					StartCoroutine(b, routine);
+				m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
 			}
 			catch (Exception e)
 			{
@@ -699,7 +696,6 @@ namespace UnityEngine
 			if (c.m_done)
 				return;
 			c.m_endOfFrame = false;
-			c.m_waitOn = null;
 			bool more;
 			try
 			{
@@ -713,12 +709,6 @@ namespace UnityEngine
 			if (!more)
 			{
 				Stop(c);
-				foreach (Coroutine w in c.m_waiters.ToArray())
-				{
-					if (!w.m_done && CanRun(w))
-						Step(w);
-				}
-				c.m_waiters.Clear();
 				return;
 			}
 			object yielded = c.m_routine.Current;
@@ -732,11 +722,6 @@ namespace UnityEngine
 			else if (yielded is WaitForSeconds)
 			{
 				c.m_time = s_time + ((WaitForSeconds)yielded).m_seconds;
-			}
-			else if (yielded is Coroutine && !((Coroutine)yielded).m_done)
-			{
-				c.m_waitOn = (Coroutine)yielded;
-				c.m_waitOn.m_waiters.Add(c);
 			}
 		}
 

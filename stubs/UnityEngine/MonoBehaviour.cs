@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: MonoBehaviour (Invoke, StartCoroutine) and the yield instructions.
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -51,10 +50,8 @@ namespace UnityEngine
 		internal readonly IEnumerator m_routine;
 		internal bool m_done;
 		internal bool m_endOfFrame;          // waiting for the end of frame m_frame
-		internal Coroutine m_waitOn;         // waiting for another coroutine to finish
 		internal int m_frame;                // earliest frame to resume in
 		internal double m_time;              // earliest Time.time to resume at
-		internal readonly List<Coroutine> m_waiters = new List<Coroutine>();
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
