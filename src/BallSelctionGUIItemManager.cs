@@ -237,14 +237,7 @@ public class BallSelctionGUIItemManager : GUIItemsManager
 					// locked, so the ball just unlocked keeps its textures as they are.
 					UpdateLockStatus();
 					UpdateUICurrency();
-					if (GameManager.instance.Game.gameSubType == GameSubType.OnDevice)
-					{
-						NextPlayerButtonBG.gameObject.SetActive(true);
-					}
-					else
-					{
-						playButtonBG.gameObject.SetActive(true);
-					}
+					Selectedball(selectedBallIndex, Balls[selectedBallIndex]);
 				}
 				else
 				{

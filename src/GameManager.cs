@@ -470,6 +470,7 @@ public class GameManager : MonoBehaviour
 						{
 							player.frames[player.frame - 1].shotScoreToDisplay.Add(player.frames[player.frame - 1].shotScore[1] + string.Empty);
 							player.frames[player.frame - 1].state = FrameState.Normal;
+							player.shotNumber = 0;
 							player.frame++;
 							isFrameChanged = true;
 
@@ -541,7 +542,8 @@ public class GameManager : MonoBehaviour
 				break;
 			case 3:
 				// Third shot of the last frame: after an opening strike, shots two and three
-				// adding to 10 count as a spare, shown as "/" unless the third shot was 0.
+				// adding to 10 count as a spare, shown as "/", unless the third shot was 0: then
+				// the second was a strike, and "0" shows with no spare pop-up.
 				if (player.frames[player.maxFrames - 1].shotScore[0] == 10)
 				{
 					if (player.frames[player.maxFrames - 1].shotScore[1] + player.frames[player.maxFrames - 1].shotScore[2] == 10)
@@ -552,7 +554,7 @@ public class GameManager : MonoBehaviour
 								player.frames[player.frame - 1].shotScoreToDisplay.Add("0");
 							else
 								player.frames[player.frame - 1].shotScoreToDisplay.Add("/");
-							if (player == Players[0] || instance.Game.gameSubType != GameSubType.BlueTooth && instance.Game.gameSubType != GameSubType.WiFi)
+							if (player.frames[player.maxFrames - 1].shotScore[2] != 0 && (player == Players[0] || instance.Game.gameSubType != GameSubType.BlueTooth && instance.Game.gameSubType != GameSubType.WiFi))
 							{
 								subScreenManager.LoadScreen("SparePopUpScreen");
 								SoundManager.instatnce.AudienceEffectSound(FrameState.Spare);

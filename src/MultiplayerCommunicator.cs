@@ -87,7 +87,8 @@ public class MultiplayerCommunicator : MonoBehaviour
 		player.frames[player.frame - 1].shotScore.Add(score);
 		player.shotNumber += 1;
 		GameManager.instance.UpdateScore(player, false);
-		if (GameManager.instance.OnreceiveUpdateScore != null)
+		// The delegate still points at the last screen that set it, which may have closed since.
+		if (GameManager.instance.OnreceiveUpdateScore != null && (GameManager.instance.OnreceiveUpdateScore.Target as MonoBehaviour) != null)
 		{
 			GameManager.instance.OnreceiveUpdateScore();
 		}

@@ -205,8 +205,5 @@ public class ShopGUIItemsManager : GUIItemsManager
 	public void UpdateUICurrency()
 	{
 		availableCoins.guiText.text = GameManager.instance.Coins+string.Empty;
-		// This plays the unlock sound, so a purchase plays it twice together with the call in the
-		// unlock branch.
-		SoundManager.instatnce.UnlockSound();
 	}
 }

@@ -48,8 +48,7 @@ public class SoundManager : MonoBehaviour {
         if (isGamePlayMusic)
         {
             timer += Time.deltaTime;
-            // clipTime is only set when gameplay music starts, so later random tracks switch after
-            // the first clip's length.
+            // clipTime is the length of the clip playing, so each track switches when it ends.
             if (timer >= clipTime)
             {
                 timer = 0;
@@ -69,6 +68,7 @@ public class SoundManager : MonoBehaviour {
                 currentGamePlayClip = randomNumber + 1;
                 currentGamePlayClip = currentGamePlayClip > gamePlayBGClips.Length ? gamePlayBGClips.Length : currentGamePlayClip;
 
+                clipTime = gamePlayBGClips[currentGamePlayClip - 1].length;
                 bgMusicController.clip = gamePlayBGClips[currentGamePlayClip - 1];
                 bgMusicController.Play();
 

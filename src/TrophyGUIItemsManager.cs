@@ -120,6 +120,7 @@ public class TrophyGUIItemsManager : GUIItemsManager {
 		{
 			OnSelectedEvent(null);
 		}
+		checkUserButtonInput();
 	}
 
 

@@ -131,6 +131,7 @@ public class UIFade : MonoBehaviour
     {
         _speed = speed;
         customColor = _color;
+        colorType = ColorType.Manual;
         minAlpha = 0f;
         maxAlpha = 1f;
         targetAlpha = maxAlpha;

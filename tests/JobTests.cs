@@ -55,7 +55,7 @@ public class JobTests : GameTest
 	{
 		Run("click Exhibition", "click 21_Back Button BG1");
 		Assert.Equal("HomeScreen", Screen());
-		Run("click Exhibition", "click 14_BallCover 2");
+		Run("click Pass N Play", "type Ann", "click 22_NextPlayer Button BG", "click 14_BallCover 2");
 		Assert.Equal("Ball2", Texture("SelectedBall"));
 		Assert.Equal(0.38f, Game.Shown("Stat 1").GetComponent<HorozontalSlider>().slidervalue, 3);
 		Assert.Equal("Cost : 50 Coins", Text("SelectedBallCost"));
@@ -69,12 +69,16 @@ public class JobTests : GameTest
 		Assert.False(Gm.balls[1].isLocked);
 		Assert.Equal("F", PlayerPrefs.GetString("ballLockflag1"));
 		Assert.False(Shown("Lock 2"));
+		Assert.Equal("UNLOCKED", Text("SelectedBallCost"));
+		Assert.Contains("23_Play Button BG", Buttons());
+		Assert.DoesNotContain("22_NextPlayer Button BG", Buttons());
 
-		Run("type Ann", "click 23_Play Button BG");
+		Run("type Ben", "click 23_Play Button BG");
 		Assert.Equal("TapToSkipScreen", Screen());
-		Assert.Equal("Ann", Gm.Players[0].playerName);
-		Assert.Equal(1, Gm.Players[0].selectedBallIndexes[0]);
+		Assert.Equal(new[] { "Ann", "Ben" }, Gm.Players.Select(p => p.playerName));
+		Assert.Equal(1, Gm.Players[1].selectedBallIndexes[0]);
 		Assert.Equal("Ann", PlayerPrefs.GetString("Player1CustomName"));
+		Assert.Equal("Ben", PlayerPrefs.GetString("Player2CustomName"));
 	}
 
 	[Fact]
@@ -167,7 +171,9 @@ public class JobTests : GameTest
 		Assert.Equal("Ann", Text("PlayerName"));
 		Assert.Contains("StrikePopUpScreen", Got("seen"));
 		Assert.Contains("Audience: CrowdStrike", Got("played"));
-		Assert.NotNull(Game.Shown("1_2_1").GetComponent<UIFade>());
+		Run("wait 0.1");
+		Color tint = Game.Shown("1_2_1").GetComponent<GUIText>().color;
+		Assert.Equal(new[] { 0.99609375f, 0.3515625f, 0f }, new[] { tint.r, tint.g, tint.b });
 	}
 
 	[Fact]
@@ -195,7 +201,8 @@ public class JobTests : GameTest
 	{
 		PlayerPrefs.SetString("User1", "Cat");
 		PlayerPrefs.SetString("User1Score", "250");
-		StartGame("Pass N Play", "Ann", "Bob");
+		Gm.balls[1].isLocked = false;                    // unlocked in an earlier game
+		Run("click Pass N Play", "type Ann", "click 22_NextPlayer Button BG", "type Bob", "click 14_BallCover 2", "click 23_Play Button BG", "tap");
 		for (int frame = 1; frame <= 9; frame++)
 		{
 			Assert.Equal("Ann", Gm.CurrentPlayer.playerName);
@@ -207,6 +214,7 @@ public class JobTests : GameTest
 		Bowl(Gutter, Gutter);
 		WaitFor(ReadyToThrow, "Bob's tenth frame");
 		Assert.Equal("Bob", Gm.CurrentPlayer.playerName);
+		Assert.Equal(9f, Gm.gamePlayBall.rigidbody.mass);  // his own ball
 		Assert.False(EventManager.instance.isGameoverHappened);
 		Bowl(Strike, Strike, Strike);
 		WaitFor(() => Screen() == "GameOverMultiPlayerScreen", "game over");
@@ -278,12 +286,12 @@ public class JobTests : GameTest
 	public void Job12_TheBallButtonOpensSelectionFromTheGameAndBackResumesWithTheNewBallAndName()
 	{
 		StartGame("Exhibition", "Ann");
-		Gm.balls[1].isLocked = false;                    // unlocked in an earlier game
+		Gm.Coins = 60;                                   // won in earlier games
 		Run("click 2_BallSelectionBG");
 		Assert.Equal("BallSelection", Screen());
 		Assert.Contains("21_Back Button BG2", Buttons());
 		Assert.DoesNotContain("23_Play Button BG", Buttons());
-		Run("type Zed", "click 14_BallCover 2");
+		Run("type Zed", "click 14_BallCover 2", "click 11_Selected Ball Unlock Button BG");
 		Assert.Contains("21_Back Button BG2", Buttons());
 		Assert.DoesNotContain("23_Play Button BG", Buttons());
 		Run("click 21_Back Button BG2");
@@ -370,8 +378,8 @@ public class JobTests : GameTest
 		Assert.Equal("T", PlayerPrefs.GetString("Trophy0"));
 		Run("wait 1.5");
 		Assert.Contains(Host.SceneObjects, o => o.name.StartsWith("CelebParticle"));
-		Run("click TapButton");
-		WaitFor(() => Screen() == "GameOverSinglePlayerScreen", "game over");
+		Run("click TapButton", "wait 1");
+		Assert.Equal("GameOverSinglePlayerScreen", Screen());
 	}
 
 	[Fact]
@@ -400,6 +408,8 @@ public class JobTests : GameTest
 		Assert.Equal("80", Text("2_t_10"));
 		Assert.True(Shown("Winner 1"));
 		Assert.Equal("300", PlayerPrefs.GetString("User1Score"));
+		Run("click MenuButtonBG", "click MultiPlayer", "click WiFi", "peer accept", "peer shot 6");
+		Assert.Equal(new[] { 6 }, Gm.Players[1].frames[0].shotScore);
 	}
 
 	[Fact]
@@ -444,13 +454,16 @@ public class JobTests : GameTest
 		Assert.True(Gm.balls[1].isLocked);
 
 		Gm.Coins = 70;
+		Forget();
 		Run("click UnlockBallButton");
 		Assert.Equal(20, Gm.Coins);
 		Assert.Equal("20", Text("AvailableCoins"));
 		Assert.Equal("F", PlayerPrefs.GetString("ballLockflag1"));
 		Assert.False(Shown("Lock 2"));
-		Assert.Contains("SoundManager: Unlock", Got("played"));
+		Assert.Single(Got("played"), p => p == "SoundManager: Unlock");
+		Forget();
 		Run("click AvailCurrencyButton", "click 3_Purchase 1 Button", "click 7_Cancel Button");
+		Assert.DoesNotContain("SoundManager: Unlock", Got("played"));
 		Assert.Contains("InAppConsumable 1", Got("platform"));
 		Assert.Equal(20, Gm.Coins);
 		Assert.True(InputOn());
@@ -508,6 +521,9 @@ public class JobTests : GameTest
 		Forget();
 		Run("wait 61");
 		Assert.Contains(Got("played"), p => p == "BGMusic: GameMusic2" || p == "BGMusic: GameMusic3");
+		Forget();
+		Run("wait 50");                                  // GameMusic2 lasts 45 s, GameMusic3 50 s
+		Assert.Contains(Got("played"), p => p.StartsWith("BGMusic: GameMusic"));
 		Throw(Strike);
 		Assert.Contains("SoundManager: PinHit", Got("played"));
 		Assert.Contains("SoundManager: PinsHit", Got("played"));

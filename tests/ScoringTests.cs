@@ -41,6 +41,8 @@ public class ScoringTests : GameTest
 		AddPlayer ann = NewGame(GameSubType.Exhibition, "Ann")[0];
 		Score(ann, Balls(zeroFrames, balls));
 		Assert.Equal(lastFrameMarks, string.Join(",", ann.frames.Last().shotScoreToDisplay));
+		Run("wait 0.1");
+		Assert.Equal(lastFrameMarks.Contains("/"), Got("played").Contains("Audience: CrowdSpare"));
 	}
 
 	[Fact]
