@@ -233,9 +233,12 @@ public class BallSelctionGUIItemManager : GUIItemsManager
 					EventManager.instance.DataStorage("ballLockflag"+selectedBallIndex,"F",false);
 					selectedBallLockImage.gameObject.SetActive(false);
 					selectedBallUnlockButton.gameObject.SetActive(false);
-					// UpdateLockStatus swaps the selected and locked textures only for balls still
-					// locked, so the ball just unlocked keeps its textures as they are.
-					UpdateLockStatus();
+					// Only the ball just unlocked swaps its textures back and hides its lock; a second
+					// UpdateLockStatus would swap back the balls still locked as well.
+					locks[selectedBallIndex].gameObject.SetActive(false);
+					Texture2D t = Balls[selectedBallIndex]._texSelectedState;
+					Balls[selectedBallIndex]._texSelectedState = Balls[selectedBallIndex]._texLockedState;
+					Balls[selectedBallIndex]._texLockedState = t;
 					UpdateUICurrency();
 					Selectedball(selectedBallIndex, Balls[selectedBallIndex]);
 				}

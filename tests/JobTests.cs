@@ -72,8 +72,11 @@ public class JobTests : GameTest
 		Assert.Equal("UNLOCKED", Text("SelectedBallCost"));
 		Assert.Contains("23_Play Button BG", Buttons());
 		Assert.DoesNotContain("22_NextPlayer Button BG", Buttons());
+		Assert.Equal("14_BallCover 2 Selected", Texture("14_BallCover 2"));
+		Run("click 15_BallCover 3");
+		Assert.Equal("15_BallCover 3 Locked", Texture("15_BallCover 3"));
 
-		Run("type Ben", "click 23_Play Button BG");
+		Run("click 14_BallCover 2", "type Ben", "click 23_Play Button BG");
 		Assert.Equal("TapToSkipScreen", Screen());
 		Assert.Equal(new[] { "Ann", "Ben" }, Gm.Players.Select(p => p.playerName));
 		Assert.Equal(1, Gm.Players[1].selectedBallIndexes[0]);
