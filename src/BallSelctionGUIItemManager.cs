@@ -185,7 +185,6 @@ public class BallSelctionGUIItemManager : GUIItemsManager
 				GUI.color = tempColor;
 				switch (selectionType) {
 				case SelectionType.Normal: 
-					defaultName = "P1";
 					GUI.Label (new Rect (startPos.x * factor.x, startPos.y * factor.y, 100 * factor.x, 20 * factor.y),defaultName, style);
 				break;
 				case SelectionType.SinglePlayer:
@@ -193,7 +192,6 @@ public class BallSelctionGUIItemManager : GUIItemsManager
 					GUI.Label (new Rect (startPos.x * factor.x, startPos.y * factor.y, 100 * factor.x, 20 * factor.y),defaultName, style);
 				break;
 				case SelectionType.Multiplayer:
-					defaultName = "P2";
 					GUI.Label (new Rect (startPos.x * factor.x, startPos.y * factor.y, 100 * factor.x, 20 * factor.y),defaultName, style);
 				break;
 				}

@@ -118,6 +118,8 @@ public class CameraController : MonoBehaviour {
 			else{
 				myTransform.position = pos;
 				myTransform.rotation = rot;
+				targetPos = pos;
+				targetRot = rot;
 			}
 			enabled = true;
 			break;

@@ -204,7 +204,8 @@ public class GameOverGUIItemsManager : GUIItemsManager
                     }
 
                 }
-                else if (score1 > int.Parse(EventManager.instance.DataStorage("User1Score", string.Empty, true)))
+                else if (score1 > int.Parse(EventManager.instance.DataStorage("User1Score", string.Empty, true)) &&
+                         (score2 <= score1 || GameManager.instance.Game.gameSubType != GameSubType.OnDevice))
                 {
                     newHighScore[0].gameObject.SetActive(true);
                 }

@@ -48,7 +48,7 @@ public class GamePlayGUIItemsManager : GUIItemsManager
 
 	void Update()
 	{
-		if (GameManager.instance.Game.gameSubType == GameSubType.BlueTooth || GameManager.instance.Game.gameSubType == GameSubType.WiFi)
+		if (GameManager.instance.Game.gameType == GameType.MultiPlayer && GameManager.instance.Game.gameSubType != GameSubType.OnDevice)
 		{
 			// The timer text is the whole seconds of controlTimer, rounded down, so 4.7 shows as
 			// 4.

@@ -55,7 +55,7 @@ public class MultiPlayerGUIItemsManager : GUIItemsManager
 
             if (item.name == "ChangeBallButton")
             {
-                GameManager.instance.UIballMovement.renderer.material.mainTexture = GameManager.instance.balls[Random.Range(0,GameManager.instance.balls.Count-1)].ball3DTexture;
+                GameManager.instance.UIballMovement.renderer.material.mainTexture = GameManager.instance.balls[Random.Range(0,GameManager.instance.balls.Count)].ball3DTexture;
             }
         }
     }

@@ -12,7 +12,7 @@ public class SpriteAnimation : MonoBehaviour {
 	void Update()
 	{
 		// Calculate index
-		float index = Time.time * framesPerSecond; // Repeat when exhausting all cells
+		int index = (int)(Time.time * framesPerSecond); // Repeat when exhausting all cells
 		// Wraps the frame count into one full pass of the sheet; with 24 columns and 1 row at 10
 		// fps, time 3.0 gives index 30 % 24 = 6.
 		index = index % (uvAnimationTileX * uvAnimationTileY);
@@ -21,8 +21,7 @@ public class SpriteAnimation : MonoBehaviour {
 		
 		// split into horizontal and vertical index
 		float uIndex = index % uvAnimationTileX;
-		// Not floored, so with more than one row the vertical offset slides between rows instead
-		// of stepping.
+		// Whole numbers, so the offset steps from cell to cell and row to row.
 		float vIndex = index / uvAnimationTileX;
 				
 		switch(type)

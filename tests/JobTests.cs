@@ -543,6 +543,12 @@ public class JobTests : GameTest
 		var ledOffsets = new System.Collections.Generic.HashSet<float>();
 		for (int i = 0; i < 8; i++) { Run("wait 0.5"); ledOffsets.Add(led.GetTextureOffset("_MainTex").y); }
 		Assert.NotEqual(frame, banner.GetTextureOffset("_MainTex"));
+		for (int i = 0; i < 3; i++)                      // a frame at a time: the sheet steps whole cells
+		{
+			Run("wait 0.03");
+			float cells = banner.GetTextureOffset("_MainTex").x * 24;
+			Assert.Equal(Mathf.Round(cells), cells, 3);
+		}
 		Assert.Equal(new[] { 0f, 0.25f }, ledOffsets.OrderBy(y => y));
 
 		Run("load SinglePlayerScreen", "wait 1.5", "click Exhibition", "wait 1.5");
