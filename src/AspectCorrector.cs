@@ -13,7 +13,7 @@ public class AspectCorrector : MonoBehaviour {
 	void Start(){
 		//calculate multiplier
 		float fOriginalAspect = _OriginalAspectRatio.x/_OriginalAspectRatio.y;
-		float fCurrentAspect = (float) Screen.width/ (float)Screen.height;
+		float fCurrentAspect = (float) Screen.width/ Screen.height;
 		// Example: a 16:9 screen against 4:3 gives 1.778 / 1.333 = 1.333, so an object at x = 3
 		// moves to x = 4.
 		mfMultiplier = fCurrentAspect/fOriginalAspect;
@@ -40,7 +40,7 @@ public class AspectCorrector : MonoBehaviour {
 	public float getMultiplier(){
 		// find multiplier
 		float fOriginalAspect = _OriginalAspectRatio.x/_OriginalAspectRatio.y;
-		float fCurrentAspect = (float) Screen.width/ (float)Screen.height;
+		float fCurrentAspect = (float) Screen.width/ Screen.height;
 		mfMultiplier = fCurrentAspect/fOriginalAspect;
 		
 		return mfMultiplier;
@@ -52,7 +52,7 @@ public class AspectCorrector : MonoBehaviour {
 	public Vector3 getModifiedPosition(Vector3 pPos){
 		//calculate multiplier
 		float fOriginalAspect = _OriginalAspectRatio.x/_OriginalAspectRatio.y;
-		float fCurrentAspect = (float) Screen.width/ (float)Screen.height;
+		float fCurrentAspect = (float) Screen.width/ Screen.height;
 		mfMultiplier = fCurrentAspect/fOriginalAspect;
 
 		Vector3 vctTemp = pPos;
@@ -64,7 +64,7 @@ public class AspectCorrector : MonoBehaviour {
 	public Vector3 getModifiedScale(Vector3 pScale){
 		//calculate multiplier
 		float fOriginalAspect = _OriginalAspectRatio.x/_OriginalAspectRatio.y;
-		float fCurrentAspect = (float) Screen.width/ (float)Screen.height;
+		float fCurrentAspect = (float) Screen.width/ Screen.height;
 		mfMultiplier = fCurrentAspect/fOriginalAspect;
 		
 		//correct x scale

@@ -33,7 +33,7 @@ public class CameraController : MonoBehaviour {
 		targetDir = new Vector3(0f, .2f, 10f);
 		ellipseCenter = new Vector3(0f, .7f, 0f);
 		// startAngle is still zero here, so ellipticalA becomes b and ellipticalB becomes 0.
-		ellipticalA = ((float)b) * Mathf.Cos (Mathf.Deg2Rad * startAngle);
+		ellipticalA = b * Mathf.Cos (Mathf.Deg2Rad * startAngle);
 		ellipticalB = a * Mathf.Sin (Mathf.Deg2Rad * startAngle);
 		Init(CameraMovementType.elliptical);
 	}//End Awake
@@ -83,7 +83,7 @@ public class CameraController : MonoBehaviour {
 			startposition = new Vector3(5.0f, .7f, -3.0f);
 			targetDir = new Vector3(0f, .2f, 10f);
 			ellipseCenter = new Vector3(0f, .7f, 0f);
-			ellipticalA = ((float)b) * Mathf.Cos (Mathf.Deg2Rad * startAngle);
+			ellipticalA = b * Mathf.Cos (Mathf.Deg2Rad * startAngle);
 			ellipticalB = a * Mathf.Sin (Mathf.Deg2Rad * startAngle);
 			myTransform.position = startposition;
 			dir = Quaternion.Euler(0, startAngle, 0) * Vector3.right;

@@ -305,7 +305,7 @@ public class GameManager : MonoBehaviour
 		if(ballIndex >=0 )
 		{
 			gamePlayBall.renderer.material.SetTexture ("_MainTex", texture);
-			gamePlayBall.rigidbody.mass = (float)balls[CurrentPlayer.selectedBallIndexes[0]].weight;
+			gamePlayBall.rigidbody.mass = balls[CurrentPlayer.selectedBallIndexes[0]].weight;
 			// sharedMaterial is shared, so this bounciness also applies to other colliders using
 			// the same physics material.
 			gamePlayBall.collider.sharedMaterial.bounciness = balls[CurrentPlayer.selectedBallIndexes[0]].bounciness;
