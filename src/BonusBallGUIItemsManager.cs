@@ -19,19 +19,19 @@ public class BonusBallGUIItemsManager : GUIItemsManager
 	{
 		// Candidates are locked balls that are not the current selection. At least one must exist
 		// for the pick below.
-		List<int> tempList = new List<int>();
+		List<int> lockedBallIndexes = new List<int>();
 		
 		for(int i = 0; i < GameManager.instance.balls.Count; i++)
 		{
 			if(GameManager.instance.CurrentPlayer.selectedBallIndexes[0] != i && GameManager.instance.balls[i].isLocked == true)
 			{				
-				tempList.Add(i);
+				lockedBallIndexes.Add(i);
 			}
 		}
 		
 		// The integer Random.Range excludes its maximum, so any index from 0 to Count-1 can be
 		// picked.
-		mRandomSelectedBall = tempList[Random.Range(0, tempList.Count)];
+		mRandomSelectedBall = lockedBallIndexes[Random.Range(0, lockedBallIndexes.Count)];
 		_Ball.guiTexture.texture = GameManager.instance.balls[mRandomSelectedBall].ball;
 		_BallWeight.guiText.text = GameManager.instance.balls[mRandomSelectedBall].weight + " lb";
 		Init();

@@ -111,14 +111,14 @@ public class GameOverGUIItemsManager : GUIItemsManager
                 }
             }
         }
-        int shotscorestorecprdsize = 0;
+        int shotCellCount = 0;
 
 
         for (playerNumber = 0; playerNumber < uiScore.Count; playerNumber++)
         {
             // The shot cell counter restarts for each player because each row has its own flat
             // shot list.
-            shotscorestorecprdsize = 0;
+            shotCellCount = 0;
             for (frameNumber = 0; frameNumber < GameManager.instance.Players[playerNumber].frames.Count; frameNumber++)
             {
                 if (frameNumber < GameManager.instance.Players[playerNumber].finalTotalScoreList.Count)
@@ -127,8 +127,8 @@ public class GameOverGUIItemsManager : GUIItemsManager
                 }
                 for (int k = 0; k < GameManager.instance.Players[playerNumber].frames[frameNumber].shotScoreToDisplay.Count; k++)
                 {
-                    uiScore[playerNumber].shotScores[shotscorestorecprdsize].guiText.text = GameManager.instance.Players[playerNumber].frames[frameNumber].shotScoreToDisplay[k];
-                    shotscorestorecprdsize++;
+                    uiScore[playerNumber].shotScores[shotCellCount].guiText.text = GameManager.instance.Players[playerNumber].frames[frameNumber].shotScoreToDisplay[k];
+                    shotCellCount++;
 
                 }
             }
@@ -526,12 +526,12 @@ public class GameOverGUIItemsManager : GUIItemsManager
     {
         int playerNumber;
         int frameNumber;
-        int shotscorestorecprdsize;
+        int shotCellCount;
 
 
         for (playerNumber = 0; playerNumber < uiScore.Count; playerNumber++)
         {
-            shotscorestorecprdsize = 0;
+            shotCellCount = 0;
             for (frameNumber = 0; frameNumber < GameManager.instance.Players[playerNumber].frames.Count; frameNumber++)
             {
                 if (frameNumber < GameManager.instance.Players[playerNumber].finalTotalScoreList.Count)
@@ -540,8 +540,8 @@ public class GameOverGUIItemsManager : GUIItemsManager
                 }
                 for (int k = 0; k < GameManager.instance.Players[playerNumber].frames[frameNumber].shotScoreToDisplay.Count; k++)
                 {
-                    uiScore[playerNumber].shotScores[shotscorestorecprdsize].guiText.text = GameManager.instance.Players[playerNumber].frames[frameNumber].shotScoreToDisplay[k];
-                    shotscorestorecprdsize++;
+                    uiScore[playerNumber].shotScores[shotCellCount].guiText.text = GameManager.instance.Players[playerNumber].frames[frameNumber].shotScoreToDisplay[k];
+                    shotCellCount++;
 
                 }
             }
@@ -551,8 +551,8 @@ public class GameOverGUIItemsManager : GUIItemsManager
         // totals.
         if (GameManager.instance.Players[1].finalTotalScoreList.Count == GameManager.instance.Players[1].maxFrames)
         {
-            int score3 = 0;
-            int score4 = 0;
+            int score1 = 0;
+            int score2 = 0;
             bool isGameOver = true;
             foreach (var item in GameManager.instance.Players)
             {
@@ -565,10 +565,10 @@ public class GameOverGUIItemsManager : GUIItemsManager
 
             if (isGameOver)
             {
-                score3 = int.Parse(GameManager.instance.Players[0].finalTotalScoreList[GameManager.instance.Players[0].
+                score1 = int.Parse(GameManager.instance.Players[0].finalTotalScoreList[GameManager.instance.Players[0].
                     finalTotalScoreList.Count - 1]);
 
-                score4 = int.Parse(GameManager.instance.Players[1].finalTotalScoreList[GameManager.instance.Players[1].
+                score2 = int.Parse(GameManager.instance.Players[1].finalTotalScoreList[GameManager.instance.Players[1].
                     finalTotalScoreList.Count - 1]);
 
                 // Only player one's high score badge is checked here, which fits the network case
@@ -577,16 +577,16 @@ public class GameOverGUIItemsManager : GUIItemsManager
                 {
                     newHighScore[0].gameObject.SetActive(true);
                 }
-                else if (score3 > int.Parse(EventManager.instance.DataStorage("User1Score", string.Empty, true)))
+                else if (score1 > int.Parse(EventManager.instance.DataStorage("User1Score", string.Empty, true)))
                 {
                     newHighScore[0].gameObject.SetActive(true);
                 }
 
-                if (score4 < score3)
+                if (score2 < score1)
                 {
                     winnerImages[0].gameObject.SetActive(true);
                 }
-                else if (score4 > score3)
+                else if (score2 > score1)
                 {
                     winnerImages[1].gameObject.SetActive(true);
                 }
@@ -595,7 +595,7 @@ public class GameOverGUIItemsManager : GUIItemsManager
                     winnerImages[winnerImages.Length - 1].gameObject.SetActive(true);
                 }
 
-                EventManager.instance.updateScoreForWinner(GameManager.instance.Players[0].playerName, string.Empty, score3,
+                EventManager.instance.updateScoreForWinner(GameManager.instance.Players[0].playerName, string.Empty, score1,
                                                            0);
             }
 

@@ -197,8 +197,8 @@ public class InputControl : MonoBehaviour
                 {
                     Debug.Log("Time Up from input timer ");
                     EventManager.instance.GamePauseTrigger();
-                    string temp1 = GameManager.instance.timeOutHeading + "_" + GameManager.instance.timeOutSubHeading;
-                    MultiplayerCommunicator.Instance.SendRequest(eMULTIPLAYER_REQ_TYPE.QuitGameSession, temp1, null);
+                    string timeOutMessage = GameManager.instance.timeOutHeading + "_" + GameManager.instance.timeOutSubHeading;
+                    MultiplayerCommunicator.Instance.SendRequest(eMULTIPLAYER_REQ_TYPE.QuitGameSession, timeOutMessage, null);
                 }
             }
         }
@@ -289,7 +289,7 @@ public class InputControl : MonoBehaviour
 
                         throwDir = gamePlayBall.transform.position - startPositionInWorld;
                         throwDir = throwDir.normalized;
-                        f_temp = Vector3.Angle(throwDir, Vector3.forward);
+                        throwAngle = Vector3.Angle(throwDir, Vector3.forward);
                         // Once the ball moves more than 0.1 forward of the start line, the throw
                         // timer starts; moving backward or not at all clears it.
                         if (!isfirstBoundryCrossed && (Mathf.Abs(gamePlayBall.transform.position.z - ballDefaultPosition.z) > 0.1f))
@@ -312,7 +312,7 @@ public class InputControl : MonoBehaviour
                             throwDir = gamePlayBall.transform.position - startPositionInWorld;
                             throwDir = throwDir.normalized;
 
-                            if (!throwDir.Equals(Vector3.zero) && throwDir.z > 0 && f_temp < 30)
+                            if (!throwDir.Equals(Vector3.zero) && throwDir.z > 0 && throwAngle < 30)
                             {
                                 inputState = InputState.Throw;
                                 InitControl(inputState);
@@ -336,8 +336,8 @@ public class InputControl : MonoBehaviour
                 {
                     throwDir = gamePlayBall.transform.position - startPositionInWorld;
                     throwDir = throwDir.normalized;
-                    f_temp = Vector3.Angle(throwDir, Vector3.forward);
-                    if (!throwDir.Equals(Vector3.zero) && throwDir.z > 0 && f_temp < 30)
+                    throwAngle = Vector3.Angle(throwDir, Vector3.forward);
+                    if (!throwDir.Equals(Vector3.zero) && throwDir.z > 0 && throwAngle < 30)
                     {
                         // On release, a throw needs more than 0.11 of forward travel and a started
                         // timer; anything else returns the ball to the line.
@@ -532,9 +532,9 @@ public class InputControl : MonoBehaviour
                         // is shorter than the current frame.
                         if (GameManager.instance.CurrentPlayer.frames.Count < frameIndex)
                         {
-                            FrameManager temp = new FrameManager();
-                            temp.state = FrameState.None;
-                            GameManager.instance.CurrentPlayer.frames.Add(temp);
+                            FrameManager newFrame = new FrameManager();
+                            newFrame.state = FrameState.None;
+                            GameManager.instance.CurrentPlayer.frames.Add(newFrame);
                         }
                         int score = GameManager.instance.GetAvailablePins();
                         GameManager.instance.CurrentPlayer.frames[frameIndex - 1].shotScore.Add(score);
@@ -729,7 +729,7 @@ public class InputControl : MonoBehaviour
     bool isWarningmsgDisplayed;
     bool BonusBallActivated = false;
     Vector3 temp;
-    float f_temp, timeBeforeThrow;
+    float throwAngle, timeBeforeThrow;
     Vector3 throwDir, startPos, endPos;
     float shift;
     bool isfirstBoundryCrossed;

@@ -80,9 +80,9 @@ public class MultiplayerCommunicator : MonoBehaviour
 		int score = int.Parse(scoreText);
 		if (player.frames.Count < player.frame)
 		{
-			FrameManager temp = new FrameManager();
-			temp.state = FrameState.None;
-			player.frames.Add(temp);
+			FrameManager newFrame = new FrameManager();
+			newFrame.state = FrameState.None;
+			player.frames.Add(newFrame);
 		}
 		player.frames[player.frame - 1].shotScore.Add(score);
 		player.shotNumber += 1;

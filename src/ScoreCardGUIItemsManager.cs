@@ -77,7 +77,7 @@ public class ScoreCardGUIItemsManager : GUIItemsManager
         }
         // Counts how many shot cells have been filled so far; shot cells are one flat list across
         // all frames, not indexed per frame.
-        int shotscorestorecprdsize = 0;
+        int shotCellCount = 0;
 
         for (frameNumber = 0; frameNumber < GameManager.instance.CurrentPlayer.frames.Count; frameNumber++)
         {
@@ -86,32 +86,32 @@ public class ScoreCardGUIItemsManager : GUIItemsManager
                 uiScore[uiScore.Count - 1].totalScores[frameNumber].guiText.text = GameManager.instance.CurrentPlayer.finalTotalScoreList[frameNumber];
             }
 
-            for (playerNumber = 0; playerNumber < GameManager.instance.CurrentPlayer.frames[frameNumber].shotScoreToDisplay.Count; playerNumber++)
+            for (int k = 0; k < GameManager.instance.CurrentPlayer.frames[frameNumber].shotScoreToDisplay.Count; k++)
             {
                 // Assumes the scene has at least as many shot cells as the player has displayed
                 // shots, otherwise the index throws.
-                uiScore[uiScore.Count - 1].shotScores[shotscorestorecprdsize].guiText.text = GameManager.instance.CurrentPlayer.frames[frameNumber].shotScoreToDisplay[playerNumber];
-                shotscorestorecprdsize++;
+                uiScore[uiScore.Count - 1].shotScores[shotCellCount].guiText.text = GameManager.instance.CurrentPlayer.frames[frameNumber].shotScoreToDisplay[k];
+                shotCellCount++;
 
             }
         }
         // Only runs when at least one shot was shown; with zero shots there is nothing to
         // highlight.
-        if (shotscorestorecprdsize - 1 >= 0)
+        if (shotCellCount - 1 >= 0)
         {
             // The last filled cell can hold an empty string, in which case the one before it is
             // the latest visible shot and gets the highlight. This needs at least two filled
             // cells.
-            if (uiScore[uiScore.Count - 1].shotScores[shotscorestorecprdsize - 1].guiText.text != string.Empty)
+            if (uiScore[uiScore.Count - 1].shotScores[shotCellCount - 1].guiText.text != string.Empty)
             {
-                uiScore[uiScore.Count - 1].shotScores[shotscorestorecprdsize - 1].gameObject.AddComponent<UIFade>();
+                uiScore[uiScore.Count - 1].shotScores[shotCellCount - 1].gameObject.AddComponent<UIFade>();
                 // Fades the latest shot's text for 2 seconds in an orange tint.
-                uiScore[uiScore.Count - 1].shotScores[shotscorestorecprdsize - 1].gameObject.GetComponent<UIFade>().Init(2.0f, UIFade.ItemType.TextType, new Color(0.99609375f, 0.3515625f, 0f, 1f));
+                uiScore[uiScore.Count - 1].shotScores[shotCellCount - 1].gameObject.GetComponent<UIFade>().Init(2.0f, UIFade.ItemType.TextType, new Color(0.99609375f, 0.3515625f, 0f, 1f));
             }
             else
             {
-                uiScore[uiScore.Count - 1].shotScores[shotscorestorecprdsize - 2].gameObject.AddComponent<UIFade>();
-                uiScore[uiScore.Count - 1].shotScores[shotscorestorecprdsize - 2].gameObject.GetComponent<UIFade>().Init(2.0f, UIFade.ItemType.TextType, new Color(0.99609375f, 0.3515625f, 0f, 1f));
+                uiScore[uiScore.Count - 1].shotScores[shotCellCount - 2].gameObject.AddComponent<UIFade>();
+                uiScore[uiScore.Count - 1].shotScores[shotCellCount - 2].gameObject.GetComponent<UIFade>().Init(2.0f, UIFade.ItemType.TextType, new Color(0.99609375f, 0.3515625f, 0f, 1f));
             }
 
         }
