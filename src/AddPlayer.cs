@@ -86,7 +86,7 @@ public class AddPlayer
                                 break;
                         }
                     }
-                    else if (i == 7)
+                    else if (i == maxFrames - 3)
                     {
                         if (i + 1 >= frames.Count) { break; }
                         switch (frames[i + 1].state)

@@ -600,7 +600,7 @@ public class InputControl : MonoBehaviour
                                     // keeps standing pins only if frame 10 began with a strike.
                                     if (shots >= 10 && shots < 20)
                                     {
-                                        if (GameManager.instance.CurrentPlayer.frames[9].state == FrameState.Strike)
+                                        if (GameManager.instance.CurrentPlayer.frames[GameManager.instance.CurrentPlayer.frame - 1].state == FrameState.Strike)
                                             cleanerController.Init(eCleanerType.PickAndClean, CleanerCallBack);
                                         else
                                         {
