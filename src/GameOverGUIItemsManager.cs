@@ -57,7 +57,7 @@ public class GameOverGUIItemsManager : GUIItemsManager
 
 
         Transform sprite = null;
-        GUIItemText guiItemText = new GUIItemText();
+        GUIItemText guiItemText;
         uiScore = new List<UIScoreManager>();
         int frameNumber = 0, playerNumber = 0;
 
